@@ -53,16 +53,19 @@ namespace DLTool
             
             while (true)
             {
-                if (m_enabled)
+                if (m_enabled && IsHandleCreated)
                 {
                     newText = GetClipText();
                     if (newText != oldText && !newText.Equals(String.Empty))
                     {
+                        // the window may only be changed on its own thread
+                        Invoke(new MethodInvoker(delegate {
                         Lookup(newText);
                         if (WindowState == FormWindowState.Minimized && m_popupOnLookupMenuItem.Checked)
                         {
                             WindowState = FormWindowState.Normal;
                         }
+                        }));
                     }
                     oldText = newText;
                 }
@@ -74,7 +77,7 @@ namespace DLTool
         public String GetClipText()
         {
             IDataObject dataObject = System.Windows.Forms.Clipboard.GetDataObject();
-            if (dataObject.GetDataPresent(DataFormats.UnicodeText))
+            if (dataObject != null && dataObject.GetDataPresent(DataFormats.UnicodeText))
             {
                 String ret = dataObject.GetData(DataFormats.UnicodeText).ToString();
                 ret = ret.Trim();
