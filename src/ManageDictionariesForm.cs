@@ -33,16 +33,16 @@ namespace DLTool
 		{
             InitializeComponent();
 
-            // The caller's list is kept by reference, not copied; Done rewrites it in place and
-            // the edit handlers change the same DictionaryDefinition objects the caller holds, so
-            // Cancel does not undo field edits.
+            // The dialog edits copies of the caller's definitions, and Done hands back a new list
+            // of them, so Cancel leaves the caller's list and definitions as they were.
             DictionaryDefinitions = dictDefs;
 
             foreach(object obj in dictDefs)
             {
                 // The "as" cast yields null for anything that is not a DictionaryDefinition, and
                 // ToString on such an item would then throw when the list box draws it.
-                m_listBox.Items.Add(new DictDefListItem(obj as DictionaryDefinition));
+                DictionaryDefinition def = obj as DictionaryDefinition;
+                m_listBox.Items.Add(new DictDefListItem(def == null ? null : def.Clone()));
             }
 		}
 
@@ -264,10 +264,7 @@ namespace DLTool
 
         private void m_doneButton_Click(object sender, System.EventArgs e)
         {
-            // The caller's list is cleared before validation, so if a duplicate name or missing
-            // file stops the loop, the caller's list is left empty or partly refilled even though
-            // the dialog stays open.
-            DictionaryDefinitions.Clear();
+            ArrayList defs = new ArrayList();
 
             foreach(object obj1 in m_listBox.Items)
             {
@@ -293,8 +290,9 @@ namespace DLTool
                     MessageBox.Show("Can't find dictionary file " + item1.DictDef.Filename);
                     return;
                 }
-                DictionaryDefinitions.Add(item1.DictDef);
+                defs.Add(item1.DictDef);
             }
+            DictionaryDefinitions = defs;
 
             DialogResult = DialogResult.OK;
             Close();            
@@ -364,10 +362,13 @@ namespace DLTool
                 return;
 
             DictDefListItem item = m_listBox.SelectedItem as DictDefListItem;
-            // The list box label comes from ToString, which reads Language, but the list is not
-            // redrawn here, so a renamed entry may show its old text until repainted.
+            // The list box label comes from ToString, which reads Language; setting the item
+            // again makes the list show the new name.
             if(item != null)
+            {
                 item.DictDef.Language = m_nameTextBox.Text;
+                m_listBox.Items[m_listBox.SelectedIndex] = item;
+            }
         }
 
         private void m_codePageTextBox_TextChanged(object sender, System.EventArgs e)

@@ -180,6 +180,7 @@ namespace DLTool
 							item.ShowShortcut = true;
 						}
 						item.Text = d.Language;
+						item.Tag = d;
 						item.Click += new System.EventHandler(DictionaryMenuItem_Click);
 						m_dictsMenuItem.MenuItems.Add(index, item);
 						index++;
@@ -296,23 +297,13 @@ namespace DLTool
 				return;
 			}
 
-			int index = 0;
-			// find the index of our new dict def
-			for (index = 0; index < m_dictDefs.Count; index++)
-			{
-				if (m_dictDefs[index] == def)
-				{
-					break;
-				}
-			}
-
 			// load the new dictionary file
 			try
 			{
 				m_dictionary.LoadFile(def.Filename, def.CodePage);
-				for (int i=0; i < m_dictDefs.Count; i++)
+				foreach (MenuItem item in m_dictsMenuItem.MenuItems)
 				{
-					m_dictsMenuItem.MenuItems[i].Checked = (i == index);
+					item.Checked = (item.Tag == def);
 				}
 			}
 			catch (FileLoadException)
@@ -611,17 +602,7 @@ namespace DLTool
 			MenuItem item = sender as MenuItem;
 			DictionaryDefinition newDef = null;
 
-			int i = 0;
-			// find the index of our new dict def
-			for (i = 0; i < m_dictDefs.Count; i++)
-			{
-				if (m_dictsMenuItem.MenuItems[i] == sender)
-				{
-					break;
-				}
-			}
-
-			newDef = m_dictDefs[i] as DictionaryDefinition;
+			newDef = item.Tag as DictionaryDefinition;
 			SetDictionary(newDef);
 
 			m_richTextBox.Text = "";
@@ -730,20 +711,21 @@ namespace DLTool
 				LoadDictionaries();
 				// find the old dict def
 				int i;
-				for (i=0; i < m_dictDefs.Count; i++)
+				for (i=0; m_dictsMenuItem.MenuItems[i].Text != "-"; i++)
 				{
-					if (m_currentDictDef != null && m_currentDictDef.Equals(m_dictDefs[i]))
+					if (m_currentDictDef != null && m_currentDictDef.Equals(m_dictsMenuItem.MenuItems[i].Tag))
 					{
 						m_dictsMenuItem.MenuItems[i].Checked = true;
 						break;
 					}
 				}
-				if (i == m_dictDefs.Count)
+				if (m_dictsMenuItem.MenuItems[i].Text == "-")
 				{
 					// the old dictionary isn't in the list anymore--clear the display
 					m_richTextBox.Text = "";
 					m_currentDictDef = new DictionaryDefinition();
 					m_dictionary = new Dictionary();
+					m_dictionary.SetBothChars(df_menuShowBothToggle.Checked);
 				}
 			}
 		}

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Text;
+using Xunit;
+
+// the forms share one X connection: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DLTool.Tests
 {
