@@ -39,10 +39,11 @@ namespace DLTool
 
             foreach(object obj in dictDefs)
             {
-                // The "as" cast yields null for anything that is not a DictionaryDefinition, and
-                // ToString on such an item would then throw when the list box draws it.
+                // Anything that is not a DictionaryDefinition is left out, as the Dictionary menu
+                // leaves it out, so Done writes back only the good entries.
                 DictionaryDefinition def = obj as DictionaryDefinition;
-                m_listBox.Items.Add(new DictDefListItem(def == null ? null : def.Clone()));
+                if(def != null)
+                    m_listBox.Items.Add(new DictDefListItem(def.Clone()));
             }
 		}
 
@@ -383,6 +384,7 @@ namespace DLTool
                     item.DictDef.CodePage = int.Parse(m_codePageTextBox.Text);
             }
             catch(FormatException) {}
+            catch(OverflowException) {}
         }
 
         private void m_filenameTextBox_TextChanged(object sender, System.EventArgs e)

@@ -76,7 +76,16 @@ namespace DLTool
 
         public String GetClipText()
         {
-            IDataObject dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+            IDataObject dataObject;
+            try
+            {
+                dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+            }
+            catch (System.Runtime.InteropServices.ExternalException)
+            {
+                // another program holds the clipboard open: read it at the next poll
+                return String.Empty;
+            }
             if (dataObject != null && dataObject.GetDataPresent(DataFormats.UnicodeText))
             {
                 String ret = dataObject.GetData(DataFormats.UnicodeText).ToString();
@@ -158,6 +167,7 @@ namespace DLTool
 				{
 					if (!somebroke)
 					{
+						somebroke = true;
 						String s = "Corrupt dictionary definition file!  Trying to recover...";
 						MessageBox.Show(s);
 					}
@@ -242,7 +252,7 @@ namespace DLTool
                 for (int i=0; i < m_dictDefs.Count && !done; i++)
                 {
                    DictionaryDefinition d = m_dictDefs[i] as DictionaryDefinition;
-                    if (d.Language.Equals(o.DefaultLanguage))
+                    if (d != null && d.Language.Equals(o.DefaultLanguage))
                     {
                         this.SetDictionary(d);
                         done = true;
@@ -257,7 +267,7 @@ namespace DLTool
             System.Diagnostics.Trace.WriteLine("Font: " + o.Font.ToString(), "DLTool");
             System.Diagnostics.Trace.WriteLine("AlwaysOnTop: " + o.AlwaysOnTop.ToString(), "DLTool");
 		}
-		private void SaveOptions()
+		private bool SaveOptions()
 		{
 			Options o = new Options(m_richTextBox.Font);
 			o.AlwaysOnTop = TopMost;
@@ -277,16 +287,23 @@ namespace DLTool
 
 			o.MatchMode = m_matchMode;
 
+			System.IO.FileStream fs = null;
 			try
 			{
-				System.IO.FileStream fs = new FileStream("dltool.ini", FileMode.Create);
+				fs = new FileStream("dltool.ini", FileMode.Create);
 				m_formatter.Serialize(fs, o);
-				fs.Close();
 			}
 			catch (System.Runtime.Serialization.SerializationException)
 			{
 				System.Diagnostics.Trace.WriteLine("Error saving options!", "DLTool");
+				MessageBox.Show("Error saving options!");
+				return false;
 			}
+			finally
+			{
+				if (fs != null) fs.Close();
+			}
+			return true;
 		}
 
 		private void SetDictionary(DictionaryDefinition def)
@@ -309,6 +326,8 @@ namespace DLTool
 			catch (FileLoadException)
 			{
 				MessageBox.Show("Bad dictionary file - " + def.Filename);
+				// nothing is loaded now, so choosing this dictionary again loads it again
+				def = null;
 			}
 
 			if (m_dictionary.CodePage == 65001)
@@ -682,8 +701,10 @@ namespace DLTool
 
 		private void m_saveOptionsMenuItem_Click(object sender, System.EventArgs e)
 		{
-			SaveOptions();
-			MessageBox.Show("Preferences saved!", "Saved", MessageBoxButtons.OK);
+			if (SaveOptions())
+			{
+				MessageBox.Show("Preferences saved!", "Saved", MessageBoxButtons.OK);
+			}
 		}
 
 		private void m_manageDictionariesMenuItem_Click(object sender, EventArgs e)

@@ -30,6 +30,9 @@ namespace DLTool.Tests
 					form.Controls[0].Text);
 				form.Lookup("xyzzy");
 				Assert.Equal("xyzzy -- not found in dictionary", form.Controls[0].Text);
+				// an empty clipboard has no data object at all
+				System.Windows.Forms.Clipboard.Clear();
+				Assert.Equal(String.Empty, form.GetClipText());
 			}
 		}
 	}

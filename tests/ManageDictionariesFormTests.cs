@@ -7,7 +7,8 @@ namespace DLTool.Tests
 {
 	public class ManageDictionariesFormTests
 	{
-		// Opens the dialog as MainForm does, renames the first entry, then clicks the given button.
+		// Opens the dialog as MainForm does, renames the first entry, types a code page too large for an int
+		// and then a good one, then clicks the given button.
 		static ManageDictionariesForm EditAndClick(ArrayList defs, String button, out DialogResult result)
 		{
 			ManageDictionariesForm m = new ManageDictionariesForm(defs);
@@ -15,6 +16,7 @@ namespace DLTool.Tests
 			{
 				((ListBox)m.Controls["m_listBox"]).SelectedIndex = 0;
 				m.Controls["m_nameTextBox"].Text = "Renamed";
+				m.Controls["m_codePageTextBox"].Text = "99999999999";
 				m.Controls["m_codePageTextBox"].Text = "65001";
 				((Button)m.Controls[button]).PerformClick();
 			};
