@@ -44,7 +44,7 @@ namespace DLTool
 
         private Thread m_pollingThread;
         private MenuItem m_pronounciationMenuItem;
-        private MenuItem df_menuShowBothToggle;
+        private MenuItem m_showBothCharsMenuItem;
         private MenuItem menuItem1;
         private void PollClipboard()
         {
@@ -230,8 +230,8 @@ namespace DLTool
 			TopMost = o.AlwaysOnTop;
 			m_popupOnLookupMenuItem.Checked = o.AutomaticallyUnMinimize;
 
-			df_menuShowBothToggle.Checked = o.ShowBothChars;
-			m_dictionary.SetBothChars(df_menuShowBothToggle.Checked);
+			m_showBothCharsMenuItem.Checked = o.ShowBothChars;
+			m_dictionary.SetBothChars(m_showBothCharsMenuItem.Checked);
 
             SetMatchMode(o.MatchMode);
 
@@ -272,7 +272,7 @@ namespace DLTool
 			Options o = new Options(m_richTextBox.Font);
 			o.AlwaysOnTop = TopMost;
 			o.AutomaticallyUnMinimize = m_popupOnLookupMenuItem.Checked;
-			o.ShowBothChars = df_menuShowBothToggle.Checked;
+			o.ShowBothChars = m_showBothCharsMenuItem.Checked;
 			o.height = Height;
 			o.width = Width;
 
@@ -333,12 +333,12 @@ namespace DLTool
 			if (m_dictionary.CodePage == 65001)
 			{
 				// if it's unicode, let the user enable the dual-char feature
-				df_menuShowBothToggle.Enabled = true;
+				m_showBothCharsMenuItem.Enabled = true;
 			}
 			else
 			{
 				// if it's not unicode, don't let the user figure out the dual-char thing
-				df_menuShowBothToggle.Enabled = false;
+				m_showBothCharsMenuItem.Enabled = false;
 			}
 
 			m_currentDictDef = def;
@@ -396,7 +396,7 @@ namespace DLTool
 			this.m_subMatchMenuItem = new System.Windows.Forms.MenuItem();
 			this.m_reverseLookupMenuItem = new System.Windows.Forms.MenuItem();
 			this.m_pronounciationMenuItem = new System.Windows.Forms.MenuItem();
-			this.df_menuShowBothToggle = new System.Windows.Forms.MenuItem();
+			this.m_showBothCharsMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.m_saveOptionsMenuItem = new System.Windows.Forms.MenuItem();
 			this.m_enableMenuItem = new System.Windows.Forms.MenuItem();
@@ -447,7 +447,7 @@ namespace DLTool
             this.m_alwaysOnTopMenuItem,
             this.m_popupOnLookupMenuItem,
             this.m_fontMenuButton,
-            this.df_menuShowBothToggle,
+            this.m_showBothCharsMenuItem,
             this.menuItem6,
             this.m_exactMatchMenuItem,
             this.m_looseMatchMenuItem,
@@ -524,11 +524,11 @@ namespace DLTool
             this.m_pronounciationMenuItem.Text = "By &Pronounciation";
             this.m_pronounciationMenuItem.Click += new System.EventHandler(this.m_pronounciationMenuItem_Click);
             // 
-            // df_menuShowBothToggle
+            // m_showBothCharsMenuItem
             // 
-            this.df_menuShowBothToggle.Index = 3;
-            this.df_menuShowBothToggle.Text = "Show &both Simplified and Traditional";
-            this.df_menuShowBothToggle.Click += new System.EventHandler(this.df_menuShowBothToggle_Click);
+            this.m_showBothCharsMenuItem.Index = 3;
+            this.m_showBothCharsMenuItem.Text = "Show &both Simplified and Traditional";
+            this.m_showBothCharsMenuItem.Click += new System.EventHandler(this.m_showBothCharsMenuItem_Click);
             // 
             // menuItem1
             // 
@@ -746,7 +746,7 @@ namespace DLTool
 					m_richTextBox.Text = "";
 					m_currentDictDef = new DictionaryDefinition();
 					m_dictionary = new Dictionary();
-					m_dictionary.SetBothChars(df_menuShowBothToggle.Checked);
+					m_dictionary.SetBothChars(m_showBothCharsMenuItem.Checked);
 				}
 			}
 		}
@@ -772,10 +772,10 @@ namespace DLTool
 			}
 		}
 
-		private void df_menuShowBothToggle_Click(object sender, EventArgs e)
+		private void m_showBothCharsMenuItem_Click(object sender, EventArgs e)
 		{
-			m_dictionary.SetBothChars(!df_menuShowBothToggle.Checked);
-			df_menuShowBothToggle.Checked =! df_menuShowBothToggle.Checked;
+			m_dictionary.SetBothChars(!m_showBothCharsMenuItem.Checked);
+			m_showBothCharsMenuItem.Checked = !m_showBothCharsMenuItem.Checked;
 			this.Lookup(GetClipText());
 		}
 
