@@ -21,7 +21,7 @@ namespace DLTool
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.MenuItem m_aboutMenuItem;
 		private System.Windows.Forms.RichTextBox m_richTextBox;
-		private System.Windows.Forms.MenuItem m_fontMenuButton;
+		private System.Windows.Forms.MenuItem m_fontMenuItem;
 		private System.Windows.Forms.MenuItem m_exactMatchMenuItem;
 		private System.Windows.Forms.MenuItem menuItem6;
 		private System.Windows.Forms.MenuItem m_looseMatchMenuItem;
@@ -388,7 +388,7 @@ namespace DLTool
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.m_alwaysOnTopMenuItem = new System.Windows.Forms.MenuItem();
 			this.m_popupOnLookupMenuItem = new System.Windows.Forms.MenuItem();
-			this.m_fontMenuButton = new System.Windows.Forms.MenuItem();
+			this.m_fontMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem6 = new System.Windows.Forms.MenuItem();
 			this.m_exactMatchMenuItem = new System.Windows.Forms.MenuItem();
 			this.m_looseMatchMenuItem = new System.Windows.Forms.MenuItem();
@@ -446,7 +446,7 @@ namespace DLTool
             this.menuItem2.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.m_alwaysOnTopMenuItem,
             this.m_popupOnLookupMenuItem,
-            this.m_fontMenuButton,
+            this.m_fontMenuItem,
             this.m_showBothCharsMenuItem,
             this.menuItem6,
             this.m_exactMatchMenuItem,
@@ -475,13 +475,13 @@ namespace DLTool
             this.m_popupOnLookupMenuItem.Text = "A&utomatic Un-minimize";
             this.m_popupOnLookupMenuItem.Click += new System.EventHandler(this.m_popupOnLookupMenuItem_Click);
             // 
-            // m_fontMenuButton
+            // m_fontMenuItem
             // 
-            this.m_fontMenuButton.Index = 2;
-            this.m_fontMenuButton.Shortcut = System.Windows.Forms.Shortcut.CtrlF;
-            this.m_fontMenuButton.ShowShortcut = false;
-            this.m_fontMenuButton.Text = "&Font";
-            this.m_fontMenuButton.Click += new System.EventHandler(this.m_fontMenuButton_Click);
+            this.m_fontMenuItem.Index = 2;
+            this.m_fontMenuItem.Shortcut = System.Windows.Forms.Shortcut.CtrlF;
+            this.m_fontMenuItem.ShowShortcut = false;
+            this.m_fontMenuItem.Text = "&Font";
+            this.m_fontMenuItem.Click += new System.EventHandler(this.m_fontMenuItem_Click);
             // 
             // menuItem6
             // 
@@ -504,7 +504,7 @@ namespace DLTool
             // 
             this.m_subphraseMatchMenuItem.Index = 7;
             this.m_subphraseMatchMenuItem.Text = "Match subp&hrases";
-            this.m_subphraseMatchMenuItem.Click += new System.EventHandler(this.menuItem7_Click);
+            this.m_subphraseMatchMenuItem.Click += new System.EventHandler(this.m_subphraseMatchMenuItem_Click);
             // 
             // m_subMatchMenuItem
             // 
@@ -646,7 +646,7 @@ namespace DLTool
 			a.ShowDialog();
 		}
 
-		private void m_fontMenuButton_Click(object sender, System.EventArgs e)
+		private void m_fontMenuItem_Click(object sender, System.EventArgs e)
 		{
 			FontDialog fd = new FontDialog();
 			fd.Font = m_richTextBox.Font;
@@ -675,7 +675,7 @@ namespace DLTool
 			Lookup(this.GetClipText());
 		}
 
-		private void menuItem7_Click(object sender, System.EventArgs e)
+		private void m_subphraseMatchMenuItem_Click(object sender, System.EventArgs e)
 		{
 			SetMatchMode(Dictionary.MatchMode.Subphrases);
 			Lookup(this.GetClipText());
