@@ -60,11 +60,11 @@ namespace DLTool
                     {
                         // the window may only be changed on its own thread
                         Invoke(new MethodInvoker(delegate {
-                        Lookup(newText);
-                        if (WindowState == FormWindowState.Minimized && m_popupOnLookupMenuItem.Checked)
-                        {
-                            WindowState = FormWindowState.Normal;
-                        }
+                            Lookup(newText);
+                            if (WindowState == FormWindowState.Minimized && m_popupOnLookupMenuItem.Checked)
+                            {
+                                WindowState = FormWindowState.Normal;
+                            }
                         }));
                     }
                     oldText = newText;
@@ -152,7 +152,7 @@ namespace DLTool
 				if (fs != null) fs.Close();
 			}
 
-			Shortcut[] the_shortcuts = { Shortcut.Ctrl1, Shortcut.Ctrl2, Shortcut.Ctrl3, 
+			Shortcut[] shortcuts = { Shortcut.Ctrl1, Shortcut.Ctrl2, Shortcut.Ctrl3, 
 										   Shortcut.Ctrl4, Shortcut.Ctrl5, Shortcut.Ctrl6,
 										   Shortcut.Ctrl7, Shortcut.Ctrl8, Shortcut.Ctrl9,
 										   Shortcut.Ctrl0 };
@@ -184,9 +184,9 @@ namespace DLTool
 					else
 					{
 						MenuItem item = new MenuItem();
-						if (index < the_shortcuts.Length)
+						if (index < shortcuts.Length)
 						{
-							item.Shortcut = the_shortcuts[index];
+							item.Shortcut = shortcuts[index];
 							item.ShowShortcut = true;
 						}
 						item.Text = d.Language;
@@ -619,9 +619,7 @@ namespace DLTool
 			this.Refresh();
 
 			MenuItem item = sender as MenuItem;
-			DictionaryDefinition newDef = null;
-
-			newDef = item.Tag as DictionaryDefinition;
+			DictionaryDefinition newDef = item.Tag as DictionaryDefinition;
 			SetDictionary(newDef);
 
 			m_richTextBox.Text = "";
